@@ -19,6 +19,7 @@ public static class Program
         Player.Reset();
         Transform canvas = GameObject.Find("Canvas").transform;
         canvas.Find("Main").Find("Scroll").gameObject.AddComponent<MainMapScroll>();
+        canvas.Find("Main").Find("friendTip").gameObject.AddComponent<UnityEngine.UI.Text>().text = "好友";
         string[] hidden = { "startMask", "loading", "mask", "Settle", "Setting", "Rate", "CheckIn", "Guide", "Touxiang", "Friends", "Chat", "PowerPop", "Mini" };
         foreach (string panel in hidden)
         {
