@@ -1,7 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Events;
 
+/// <summary>
+/// 插屏间隔：结算 3 次以上且冷却 60 秒后才可播放
+/// </summary>
 public class FullAdTime : MonoBehaviour
 {
     private static FullAdTime instance;
@@ -10,10 +11,20 @@ public class FullAdTime : MonoBehaviour
         get { return instance; }
     }
 
+    private float cdEndTime;
+
     private void Awake()
     {
         instance = this;
     }
-    public bool CouldShow() { return false; }
-    public void StartCd() { }
+
+    public bool CouldShow()
+    {
+        return PlayerPrefs.GetInt("runCount", 0) >= 3 && Time.time >= cdEndTime;
+    }
+
+    public void StartCd()
+    {
+        cdEndTime = Time.time + 60;
+    }
 }

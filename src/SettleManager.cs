@@ -238,14 +238,15 @@ public class SettleManager : MonoBehaviour // 关卡结算
                 {
                     TTADManager.Instance.AdShowEnd(1, "解锁关卡头像", "", "success");
 
-                    // The index is read again here, after unlocking, so the next step below starts
-                    // from the slot that was just unlocked.
-                    TouxiangManager.Instance.UnlockLevelTouxiang(GetSettleTouxiangIndex());
+                    // The index is read before unlocking, so the next step below starts from the
+                    // slot that was just unlocked.
+                    int unlockIndex = GetSettleTouxiangIndex();
+                    TouxiangManager.Instance.UnlockLevelTouxiang(unlockIndex);
                     ShowUnlockFinish();
 
 
                     // Avatar slots run 1 to 9 and wrap; from 9 the next one is 1.
-                    int next = GetSettleTouxiangIndex() + 1;
+                    int next = unlockIndex + 1;
                     if (next > 9)
                     {
                         next = 1;

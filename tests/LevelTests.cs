@@ -82,7 +82,7 @@ public class LevelTests
         Assert.True(Game.Shown("Canvas/Mini"));
         Assert.Equal(90, PlayerPrefs.GetInt("power"));
         Game.Click("Canvas/Mini/box" + prize, 1.2f);
-        Game.Click("Canvas/Settle/Success/normal/claim");
+        Game.Click("Canvas/Settle/Success/normal/claim", 1.2f);
         Assert.Equal(6, PlayerPrefs.GetInt("level"));
     }
 }
