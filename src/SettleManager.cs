@@ -958,6 +958,8 @@ public class SettleManager : MonoBehaviour // 关卡结算
             {
                 ValentineManager.Instance.startBtn.onClick.Invoke();
             }
+
+            hasMapBack = false;
         }
         else if (ChatManager.Instance.chatType == "goddessLevel")
         {
