@@ -42,6 +42,7 @@ namespace UnityEngine
             {
                 behaviour.Frame();
             }
+            MonoBehaviour.all.RemoveAll(b => b.gameObject.destroyed);
             MonoBehaviour.RunCoroutines();
             DG.Tweening.Tween.UpdateAll(Time.deltaTime);
             Input.down = false;
