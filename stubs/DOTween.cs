@@ -44,7 +44,6 @@ namespace DG.Tweening
 
         public Tween SetEase(Ease ease) { this.ease = ease; return this; }
         public Tween SetDelay(float delay) { this.delay = delay; return this; }
-        public Tween SetLoops(int loops) { return SetLoops(loops, LoopType.Restart); }
         public Tween SetLoops(int loops, LoopType loopType) { this.loops = loops; this.loopType = loopType; return this; }
         public Tween OnUpdate(TweenCallback action) { onUpdate = action; return this; }
         public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }

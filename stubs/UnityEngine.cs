@@ -18,11 +18,9 @@ namespace UnityEngine
         /// <summary>
         /// Copies a GameObject's tree (names, active flags, transforms, component types) under parent.
         /// </summary>
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original, Transform parent)
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            GameObject copy = Clone(source, parent);
-            return original is GameObject ? (T)(Object)copy : (T)(Object)copy.GetComponent(original.GetType());
+            return Clone(original, parent);
         }
 
         private static GameObject Clone(GameObject source, Transform parent)
