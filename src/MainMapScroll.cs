@@ -129,14 +129,12 @@ public class MainMapScroll : MonoBehaviour
             if (Input.mousePosition.x - mouseDownPos.x < -90f)
             {
                 GoToPage(nextPageIndex);
-                // The tip receives the page number before clamping, so at the edges it can be 0 or
-                // pageCount+1.
-                UpdateLevelFriendTip(nextPageIndex, true);
+                UpdateLevelFriendTip(curPageIndex, true);
             }
             else if (Input.mousePosition.x - mouseDownPos.x > 90f)
             {
                 GoToPage(lastPageIndex);
-                UpdateLevelFriendTip(lastPageIndex, true);
+                UpdateLevelFriendTip(curPageIndex, true);
             }
             else
             {

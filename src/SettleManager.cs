@@ -169,7 +169,9 @@ public class SettleManager : MonoBehaviour // 关卡结算
                 rotate.gameObject.SetActive(true);
                 rotate.GetComponent<Image>().DOFade(0, 0.5f).From();
                 // Incremental loops add -30 degrees every 0.6s, giving a continuous spin until
-                // DOKill in GoNext2 or GoNextFriends.
+                // DOKill in GoNext2 or GoNextFriends; a spin left from an earlier round is killed
+                // first.
+                rotate.DOKill();
                 rotate.DORotate(new Vector3(0, 0, -30), 0.6f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
 
                 ShowUnlock();
@@ -304,7 +306,7 @@ public class SettleManager : MonoBehaviour // 关卡结算
 
             GoNext();
             touxiangFill.DOKill();
-            touxiangFill.transform.localEulerAngles = Vector3.one;
+            touxiangFill.transform.localEulerAngles = Vector3.zero;
         });
     }
 
@@ -435,9 +437,10 @@ public class SettleManager : MonoBehaviour // 关卡结算
         pointBg.gameObject.SetActive(true);
 
         adBtn.onClick.RemoveAllListeners();
+        adBtn.transform.DOKill();
         adBtn.transform.localScale = Vector3.one;
-        // Yoyo loop pulses 1.0 to 1.1 forever until DOKill on ad click; the scale is reset first
-        // so a leftover pulse does not start from 1.1.
+        // Yoyo loop pulses 1.0 to 1.1 forever until DOKill on ad click; a leftover pulse is killed
+        // and the scale reset first so it does not start from 1.1.
         adBtn.transform.DOScale(1.1f, 0.7f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         adBtn.onClick.AddListener(delegate
         {
@@ -607,6 +610,7 @@ public class SettleManager : MonoBehaviour // 关卡结算
 
         settleUi.gameObject.SetActive(true);
         successUi.gameObject.SetActive(false);
+        unlockFinishTrans.gameObject.SetActive(false);
         failUi.gameObject.SetActive(true);
 
         failUi.DOScale(0, 0.5f).From().SetEase(Ease.OutBack);
@@ -647,6 +651,7 @@ public class SettleManager : MonoBehaviour // 关卡结算
         backBtn.gameObject.SetActive(true);
         backBtn2.gameObject.SetActive(false);
 
+        claimBtn.transform.DOKill();
         claimBtn.transform.localScale = Vector3.one;
         claimBtn.transform.DOScale(1.1f, 0.7f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 
