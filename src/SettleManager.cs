@@ -683,7 +683,7 @@ public class SettleManager : MonoBehaviour // 关卡结算
                     else
                     {
                         MoneyManager.Instance.GetMoney(100);
-                        goldText.text = Conversion.StringUnit(PlayerPrefs.GetInt("money", 0)); ;
+                        goldText.text = Conversion.StringUnit(PlayerPrefs.GetInt("money", 0));
                         count.text = "100";
                         sign.text = "+";
                     }
