@@ -1096,11 +1096,9 @@ public class SettleManager : MonoBehaviour // 关卡结算
         else if (ChatManager.Instance.chatType == "goddessLevel")
         {
             int level = PlayerPrefs.GetInt("goddessLevel", 1);
-            // The key is read again before writing, though it still equals "level" because nothing
-            // changed it in between.
-            if (PlayerPrefs.GetInt("goddessLevel", 1) <= MainManager.Instance.GetGoddessLevelCount())
+            if (level <= MainManager.Instance.GetGoddessLevelCount())
             {
-                PlayerPrefs.SetInt("goddessLevel", PlayerPrefs.GetInt("goddessLevel", 1) + 1);
+                PlayerPrefs.SetInt("goddessLevel", level + 1);
             }
 
             if (level >= 8)
@@ -1119,9 +1117,9 @@ public class SettleManager : MonoBehaviour // 关卡结算
         else if (ChatManager.Instance.chatType == "foolLevel")
         {
             int level = PlayerPrefs.GetInt("foolLevel", 1);
-            if (PlayerPrefs.GetInt("foolLevel", 1) <= MainManager.Instance.GetFoolLevelCount())
+            if (level <= MainManager.Instance.GetFoolLevelCount())
             {
-                PlayerPrefs.SetInt("foolLevel", PlayerPrefs.GetInt("foolLevel", 1) + 1);
+                PlayerPrefs.SetInt("foolLevel", level + 1);
             }
 
             if (level >= 7)
